@@ -1,0 +1,112 @@
+using Microsoft.Win32;
+using System;
+using System.Diagnostics;
+using System.Threading;
+
+namespace HooksOut
+{
+    static class Program
+    {
+        public static string AddinName = "Mercury Payment Bridge";
+
+        [STAThread]
+        static void Main()
+        {
+            bool processesKilled = false;
+
+            // look for POS / BackOffice processes, and if so, kill them!
+            Process[] posProcs = Process.GetProcessesByName("SOPOSUSER");
+            // Only the first matching process is killed and awaited.
+            if(posProcs.Length > 0)
+            {
+                posProcs = Process.GetProcessesByName("SOPOSUSER");
+                if(posProcs.Length > 0)
+                {
+                    posProcs[0].Kill();
+                    posProcs[0].WaitForExit();
+                    processesKilled = true;
+                }
+            }
+
+            Process[] bkProcs = Process.GetProcessesByName("SOMANAGER");
+            if(bkProcs.Length > 0)
+            {
+                bkProcs = Process.GetProcessesByName("SOMANAGER");
+                if(bkProcs.Length > 0)
+                {
+                    bkProcs[0].Kill();
+                    bkProcs[0].WaitForExit();
+                    processesKilled = true;
+                }
+            }
+
+            // The 2.5 second pause happens only when a process was killed.
+            if(processesKilled)
+                Thread.Sleep(2500);
+
+            // start removing hooks
+            RegistryKey sfKey = Registry.LocalMachine.CreateSubKey("SOFTWARE");
+            RegistryKey msKey = sfKey.CreateSubKey("Microsoft");
+            RegistryKey rmKey = msKey.CreateSubKey("Retail Management System");
+            RegistryKey soKey = rmKey.CreateSubKey("Store Operations");
+            RegistryKey hooksKey = soKey.CreateSubKey("Hooks");
+
+            // Count is stored as a string value, and the loop bound re-reads it on every pass
+            // because RemoveHook lowers it.
+            string nhString = (string) hooksKey.GetValue("Count");
+            for(int i=0;i<Convert.ToInt32(nhString); i++)
+            {
+                // Hook subkeys are named by zero-padded index, so 7 becomes "007".
+                string padNumber = i.ToString().PadLeft(3, '0');
+                RegistryKey thisNumKey = hooksKey.OpenSubKey(padNumber);
+                string displayName = (string) thisNumKey.GetValue("Caption");
+                if(displayName.Contains(AddinName))
+                    RemoveHook(hooksKey, i);
+            }
+        }
+
+        private static void RemoveHook(RegistryKey addinkey, int number)
+        {
+            string nhString = (string) addinkey.GetValue("Count");
+            int numHooks = Convert.ToInt32(nhString);
+
+            // pad with up to 3 zeros
+            string numberString = number.ToString().PadLeft(3, '0');
+
+            RegistryKey numkey = addinkey.CreateSubKey(numberString);
+
+            // The scan runs from the highest index downward and stops before reaching the freed
+            // slot. With Count 5 and number 1, it checks 004, 003 and 002.
+            for(int i=1; i<=numHooks; i++)
+            {
+                // load the next hook
+                string lNumString = (numHooks - i).ToString().PadLeft(3, '0');
+                if(numHooks - i <= number)
+                    break;
+                
+                RegistryKey nextNumKey = addinkey.OpenSubKey(lNumString);
+
+                // A missing subkey ends the removal without lowering Count.
+                if(nextNumKey == null)
+                    return;
+
+                string displaynameL1 = (string) nextNumKey.GetValue("Caption");
+                // The first hook found that is not this add-in has all its values copied into the
+                // freed slot.
+                if(displaynameL1.Contains(AddinName) == false)
+                {
+                    string[] namesL1 = nextNumKey.GetValueNames();
+                    foreach(string name in namesL1)
+                    {
+                        numkey.SetValue(name, nextNumKey.GetValue(name));
+                    }
+                    break;
+                }                
+            }
+
+            // Count always drops by one here, whether or not a hook was copied.
+            addinkey.SetValue("Count", (numHooks - 1).ToString());
+        }
+
+    }
+}
