@@ -51,10 +51,10 @@ namespace HooksOut
             RegistryKey soKey = rmKey.CreateSubKey("Store Operations");
             RegistryKey hooksKey = soKey.CreateSubKey("Hooks");
 
-            // Count is stored as a string value, and the loop bound re-reads it on every pass
-            // because RemoveHook lowers it.
+            // Count is stored as a string value. The scan runs from the last hook down, so every
+            // hook above the one removed is already foreign and RemoveHook moves one of them down.
             string nhString = (string) hooksKey.GetValue("Count");
-            for(int i=0;i<Convert.ToInt32(nhString); i++)
+            for(int i=Convert.ToInt32(nhString)-1;i>=0; i--)
             {
                 // Hook subkeys are named by zero-padded index, so 7 becomes "007".
                 string padNumber = i.ToString().PadLeft(3, '0');

@@ -186,7 +186,7 @@ namespace MercuryPaymentAddin
 		/// or method arguments, and null means none. Errors from InvokeMember propagate to the
 		/// caller.
 		/// </summary>
-		public static object Get(Object ob, string member, object[] args)
+		public static object Get(Object ob, string member, params object[] args)
 		{
 			object retval = null;
 
@@ -197,7 +197,7 @@ namespace MercuryPaymentAddin
 		}
 
 
-		public static object Set(Object ob, string member, object[] args)
+		public static object Set(Object ob, string member, params object[] args)
 		{
 			object retval = null;
 
@@ -208,7 +208,7 @@ namespace MercuryPaymentAddin
 		}
 
 
-		public static object Exec(Object ob, string member, object[] args)
+		public static object Exec(Object ob, string member, params object[] args)
 		{
 			object retval = null;
 			//now use invoke member to call the object method

@@ -379,14 +379,14 @@ namespace QSRulesInterface
         /// Late-bound property read on the scripting object, so a misspelled member name only fails
         /// at run time with a reflection exception.
         /// </summary>
-        public static Object Get(Object ob, string member, object[] args)
+        public static Object Get(Object ob, string member, params object[] args)
         {
             Object retval = null;
             retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.GetProperty, null, ob, args);
             return retval;
         }
 
-        public static Object Set(Object ob, string member, object[] args)
+        public static Object Set(Object ob, string member, params object[] args)
         {
             Object retval = null;
             retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.SetProperty, null, ob, args);
@@ -396,7 +396,7 @@ namespace QSRulesInterface
         /// <summary>
         /// Every SQL helper above goes through this call, using the session's OpenRecordset method.
         /// </summary>
-        public static Object Exec(Object ob, string member, object[] args)
+        public static Object Exec(Object ob, string member, params object[] args)
         {
             Object retval = null;
             retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.InvokeMethod, null, ob, args);
