@@ -505,10 +505,6 @@ namespace MercuryPaymentAddin
             linesPerPage = ev.MarginBounds.Height /
                  printFont.GetHeight(ev.Graphics);
 
-            // PrinterOutput is reset into PrinterString at the start of every page, so
-            // NextPrinterLine starts from the top of the receipt each time; the lines it consumes
-            // are only dropped within one page.
-            PrinterString = PrinterOutput;
             // Print each line of the receipt.
             while (count < linesPerPage && ((line = NextPrinterLine()) != null))
             {
@@ -1345,7 +1341,7 @@ namespace MercuryPaymentAddin
             // get the max number of characters by the page width / the required font width.
             iMaxWidth = (int)Decimal.Floor(max / (decimal)printFont.Size);
 
-            // pd_PrintPage reads PrinterOutput, which is set just before Print is called.
+            // pd_PrintPage reads PrinterString, which is set just before Print is called.
             pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
 
             // store info comes from the configuration object
@@ -1431,6 +1427,8 @@ namespace MercuryPaymentAddin
             savetransaction.Close();
 
             PrinterOutput = rec1;
+            // Loaded once for the whole print run; NextPrinterLine consumes it page by page.
+            PrinterString = PrinterOutput;
 
             pd.Print();
 
