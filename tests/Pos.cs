@@ -79,6 +79,34 @@ namespace Tests
             return this;
         }
 
+        public Form Window;
+
+        /// <summary>
+        /// Presses the add-in's custom button; in the window that opens, clicks sButton (if any)
+        /// and then closes the window. The dialogs that sButton opens go to answer.
+        /// </summary>
+        public Ui Press(string sButton, Func<Form, bool> answer = null)
+        {
+            Ui ui = new Ui(f =>
+            {
+                if (!(f is MercuryPaymentAddin.PaymentBridgeFrm)) return answer != null && answer(f);
+                Window = f;
+                return Ui.Do(f, () =>
+                {
+                    if (sButton != null) Ui.Get<Button>(f, sButton).PerformClick();
+                    f.Close();
+                });
+            });
+            using (ui)
+                Assert.True(Host.PressButton(Session));
+            return ui;
+        }
+
+        public static bool ClosePreview(Form f)
+        {
+            return f is PrintPreviewDialog && Ui.Do(f, f.Close);
+        }
+
         /// <summary>Swipes each card the swipe dialog asks for.</summary>
         public static bool Swipe(Form f)
         {

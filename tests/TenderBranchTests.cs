@@ -13,7 +13,7 @@ namespace Tests
     /// <summary>The rules and error paths of Start POS and Tender End.</summary>
     public class TenderBranchTests
     {
-        static string[] Pdfs()
+        internal static string[] Pdfs()
         {
             string sDir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
             return Directory.Exists(sDir) ? Directory.GetFiles(sDir, "*.pdf") : new string[0];

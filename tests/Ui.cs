@@ -43,11 +43,24 @@ namespace Tests
             return (T)f.Controls.Find(sName, true)[0];
         }
 
+        public static object Field(object o, string sName)
+        {
+            return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>Runs a step on the form from its message loop, after the current tick.</summary>
+        public static bool Do(Form f, Action step)
+        {
+            f.BeginInvoke(step);
+            return true;
+        }
+
         public static bool Click(Form f, string sNameOrText)
         {
             Button b = f.Controls.Find(sNameOrText, true).OfType<Button>().FirstOrDefault()
                 ?? f.Controls.OfType<Button>().First(x => x.Text.Replace("&", "") == sNameOrText);
-            b.PerformClick();
+            // Posted, so that a dialog the click opens runs its modal loop outside the timer's tick.
+            f.BeginInvoke(new Action(b.PerformClick));
             return true;
         }
 
