@@ -27,6 +27,7 @@ namespace StoreOperations
         }
 
         public Transaction Transaction { get; private set; }
+        public ReasonCodes ReasonCodes { get { return new ReasonCodes(this); } }
         public Register Register { get; private set; }
         public Cashier Cashier { get; private set; }
         public Configuration Configuration { get; private set; }
@@ -85,6 +86,7 @@ namespace StoreOperations
         /// </summary>
         public void Commit()
         {
+            Transaction.TransactionTime = DateTime.Now;
             foreach (Tender t in Transaction.Tenders.Lines.Where(t => t.Entered))
                 Database.Execute("INSERT INTO TenderEntry (TransactionNumber, TenderID, Description, Amount, AccountHolder, CreditCardNumber, CreditCardExpiration, BatchNumber) "
                     + "VALUES (@TN, @TID, @D, @A, @AH, @CC, @EXP, @B)",
@@ -97,6 +99,7 @@ namespace StoreOperations
     public class Transaction
     {
         public readonly Session session;
+        private decimal dTotalDue;
 
         public Transaction(Session s)
         {
@@ -104,17 +107,70 @@ namespace StoreOperations
             DataTable t = s.Database.Execute("SELECT ISNULL(MAX(TransactionNumber), 0) + 1 FROM TenderEntry");
             TransactionNumber = Convert.ToDouble(t.Rows[0][0]);
             Tenders = new Tenders(s.Database);
+            Entries = new Entries(this);
+            Customer = new Customer(this, null);
             TransactionType = 1;
+            Comment = ReferenceNumber = "";
         }
 
         public double TransactionNumber { get; private set; }
         public bool ReturnMode { get; set; }
         public int RecallType { get; set; }
         public int RecallID { get; set; }
-        public decimal TotalDue { get; set; }
+        public int OrderID { get { return 0; } }
         public int TransactionType { get; private set; }
         public Tenders Tenders { get; private set; }
+        public Entries Entries { get; private set; }
+        public Customer Customer { get; private set; }
+        public ItemTaxes ItemTaxes { get { return new ItemTaxes(session.Database); } }
         public Session Session { get { return session; } }
+        public string Comment { get; set; }
+        public string ReferenceNumber { get; set; }
+        public string PayoutRecipient { get; private set; }
+
+        /// <summary>Null until the transaction is committed.</summary>
+        public object TransactionTime { get; set; }
+
+        public decimal Subtotal { get { return Entries.Lines.Sum(e => e.Price * (decimal)e.Quantity); } }
+        public decimal TotalPurchased { get { return Entries.Lines.Sum(e => e.Price * (decimal)e.QuantityPurchased); } }
+        public decimal SalesTax { get { return Math.Round(Entries.Lines.Sum(e => e.Price * (decimal)e.Quantity * e.Tax.Percentage / 100m), 2); } }
+        public decimal Total { get { return Subtotal + SalesTax; } }
+
+        /// <summary>What is left to tender: the total of the entries, or the amount the host set.</summary>
+        public decimal TotalDue
+        {
+            get { return Entries.Lines.Count > 0 ? Total : dTotalDue; }
+            set { dTotalDue = value; }
+        }
+
+        public void SetTransactionType(int iType)
+        {
+            TransactionType = iType;
+        }
+
+        /// <summary>Turns the transaction into a payout; returns 0 and changes nothing for an amount that is not positive.</summary>
+        public int SetPayout(decimal dAmount, string sComment, string sRecipient)
+        {
+            if (dAmount <= 0) return 0;
+            TransactionType = 12;
+            dTotalDue = -dAmount;
+            Comment = sComment;
+            PayoutRecipient = sRecipient;
+            return 1;
+        }
+
+        /// <summary>Attaches the customer, loading its row from the store again.</summary>
+        public void SetCustomer(int iCustomerID)
+        {
+            DataTable t = session.Database.Execute("SELECT * FROM Customer WHERE ID = @ID", "@ID", iCustomerID);
+            if (t.Rows.Count == 0) throw new ArgumentException("Customer " + iCustomerID + " not found");
+            Customer = new Customer(this, t.Rows[0]);
+        }
+
+        public void ClearCustomer()
+        {
+            Customer = new Customer(this, null);
+        }
     }
 
     public class Tenders

@@ -22,12 +22,12 @@ namespace QSRulesInterface
         }
 
         /// <summary>
-        /// Looks the entry up by one-based position. This constructor never sets thisQS, so it
-        /// stays null; SetTaxChangeReasonCode(string) passes thisQS to QSTaxChangeReasonCode.
+        /// Looks the entry up by one-based position.
         /// </summary>
         public QSTransactionEntry(QSTransactionEntries qstes, int i)
         {
             thisTEs = qstes;
+            thisQS = qstes.thisQS;
             transactionEntry = QSSession.Get(qstes.transactionEntries, "Element",(object)i);
         }
 
@@ -128,9 +128,8 @@ namespace QSRulesInterface
 
         public void SetTaxChangeReasonCode(QSTaxChangeReasonCode qtCRC)
         {
-            // Invokes "TaxChangeReasonCode" as a method, while the string overload below assigns
-            // it as a property.
-            QSSession.Exec(transactionEntry, "TaxChangeReasonCode", qtCRC.oTCRC);
+            // TaxChangeReasonCode is a property, set as the string overload below sets it.
+            QSSession.Set(transactionEntry, "TaxChangeReasonCode", qtCRC.oTCRC);
         }
 
         public void SetTaxChangeReasonCode(string sReasonCode)
