@@ -27,6 +27,8 @@ namespace Tests
             using (new Ui(Pos.Swipe))
                 Assert.True(Host.Tender(pos.Session));
             int iPdfs = Pdfs().Length;
+            // A long store address makes the failed receipt run over more than one page.
+            pos.Session.Database.Execute("UPDATE Configuration SET StoreAddress2 = @A", "@A", new string('\n', 150));
             pos.Next().Enter("MPS-VS", 25m);
             using (Ui ui = new Ui(f => Pos.Swipe(f) || Ui.IsMessage(f, "override") && Ui.Click(f, "Yes")))
             {
