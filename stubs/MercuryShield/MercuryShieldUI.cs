@@ -24,7 +24,6 @@ namespace MercuryShield
         public string Card;
         public string Account;
         public decimal Amount;
-        public string Invoice;
         public bool Voided;
     }
 
@@ -147,7 +146,7 @@ namespace MercuryShield
             ProcessorRecord rec = new ProcessorRecord
             {
                 Reference = state.NextReference++, Type = req.TransactionType, Card = sCard,
-                Account = resp.Account, Amount = dAmount, Invoice = req.InvoiceNumber
+                Account = resp.Account, Amount = dAmount
             };
             rec.AuthCode = (100000 + (rec.Reference * 7919 + state.BatchNo * 104729) % 900000).ToString();
             state.Records.Add(rec);

@@ -77,7 +77,7 @@ namespace Transaction
 
 namespace MSEnum
 {
-    public enum TenderTypes { NotSet, Credit, PINDebit }
+    public enum TenderTypes { NotSet, PINDebit }
 
     public enum TransactionTypes
     {

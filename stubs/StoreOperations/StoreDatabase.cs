@@ -153,10 +153,6 @@ namespace StoreOperations
                     if (Test(i.Predicate, null)) Run(i.ThenStatement);
                     else if (i.ElseStatement != null) Run(i.ElseStatement);
                 }
-                else if (st is BeginEndBlockStatement)
-                {
-                    foreach (TSqlStatement s in ((BeginEndBlockStatement)st).StatementList.Statements) Run(s);
-                }
                 else if (st is CreateTableStatement) Create((CreateTableStatement)st);
                 else if (st is InsertStatement) Insert(((InsertStatement)st).InsertSpecification);
                 else if (st is UpdateStatement) Update(((UpdateStatement)st).UpdateSpecification);
@@ -347,7 +343,7 @@ namespace StoreOperations
             private static bool HasAggregate(ScalarExpression e)
             {
                 FunctionCall f = e as FunctionCall;
-                if (f != null && new[] { "MAX", "MIN", "COUNT", "SUM" }.Contains(f.FunctionName.Value.ToUpper())) return true;
+                if (f != null && new[] { "MAX", "COUNT" }.Contains(f.FunctionName.Value.ToUpper())) return true;
                 if (f != null) return f.Parameters.Any(HasAggregate);
                 if (e is BinaryExpression) return HasAggregate(((BinaryExpression)e).FirstExpression) || HasAggregate(((BinaryExpression)e).SecondExpression);
                 if (e is ParenthesisExpression) return HasAggregate(((ParenthesisExpression)e).Expression);
@@ -381,11 +377,6 @@ namespace StoreOperations
                 if (b is BooleanParenthesisExpression) return Test(((BooleanParenthesisExpression)b).Expression, row);
                 if (b is BooleanNotExpression) return !Test(((BooleanNotExpression)b).Expression, row);
                 if (b is ExistsPredicate) return Query(((ExistsPredicate)b).Subquery.QueryExpression, row).Rows.Count > 0;
-                if (b is BooleanIsNullExpression)
-                {
-                    BooleanIsNullExpression n = (BooleanIsNullExpression)b;
-                    return (Eval(n.Expression, row) is DBNull) != n.IsNot;
-                }
                 if (b is BooleanComparisonExpression)
                 {
                     BooleanComparisonExpression c = (BooleanComparisonExpression)b;
@@ -466,7 +457,6 @@ namespace StoreOperations
                     }
                     return To(v, ClrType(c.DataType));
                 }
-                if (e is CastCall) return To(Eval(((CastCall)e).Parameter, row, group), ClrType(((CastCall)e).DataType));
                 if (e is FunctionCall) return Function((FunctionCall)e, row, group);
                 throw new NotSupportedException(e.GetType().Name + " is not supported by the store stand-in.");
             }
@@ -488,9 +478,6 @@ namespace StoreOperations
                     {
                         case BinaryExpressionType.Add: return (int)(x + y);
                         case BinaryExpressionType.Subtract: return (int)(x - y);
-                        case BinaryExpressionType.Multiply: return (int)(x * y);
-                        case BinaryExpressionType.Divide: return (int)(x / y);
-                        case BinaryExpressionType.Modulo: return (int)(x % y);
                     }
                 }
                 decimal dl = (decimal)To(l, typeof(decimal)), dr = (decimal)To(r, typeof(decimal));
@@ -498,9 +485,6 @@ namespace StoreOperations
                 {
                     case BinaryExpressionType.Add: return dl + dr;
                     case BinaryExpressionType.Subtract: return dl - dr;
-                    case BinaryExpressionType.Multiply: return dl * dr;
-                    case BinaryExpressionType.Divide: return dl / dr;
-                    case BinaryExpressionType.Modulo: return dl % dr;
                 }
                 throw new NotSupportedException(b.BinaryExpressionType + " is not supported by the store stand-in.");
             }
@@ -512,16 +496,13 @@ namespace StoreOperations
                 switch (sName)
                 {
                     case "MAX":
-                    case "MIN":
-                    case "SUM":
                     case "COUNT":
                         List<object> values = (group ?? new List<Row>()).Select(r => f.Parameters.Count == 0 || f.Parameters[0] is ColumnReferenceExpression && ((ColumnReferenceExpression)f.Parameters[0]).ColumnType == ColumnType.Wildcard
                             ? 1 : Eval(f.Parameters[0], r)).Where(v => !(v is DBNull)).ToList();
                         if (sName == "COUNT") return values.Count;
                         if (values.Count == 0) return DBNull.Value;
-                        if (sName == "SUM") return values.Aggregate((a, b) => Arithmetic(a, b));
                         values.Sort(Comparer);
-                        return sName == "MAX" ? values.Last() : values.First();
+                        return values.Last();
                     case "ISNULL":
                         object v = arg(0);
                         return v is DBNull ? arg(1) : v;
@@ -545,7 +526,6 @@ namespace StoreOperations
                         string str = (string)To(sv, typeof(string));
                         return str.Substring(Math.Max(0, str.Length - Convert.ToInt32(arg(1))));
                     }
-                    case "UPPER": return arg(0) is DBNull ? DBNull.Value : (object)((string)To(arg(0), typeof(string))).ToUpper();
                     case "GETDATE": return DateTime.Now;
                     case "OBJECT_ID":
                     {
@@ -560,12 +540,6 @@ namespace StoreOperations
                     }
                 }
                 throw new NotSupportedException(sName + " is not supported by the store stand-in.");
-            }
-
-            private static object Arithmetic(object a, object b)
-            {
-                if (a is int && b is int) return (int)a + (int)b;
-                return (decimal)To(a, typeof(decimal)) + (decimal)To(b, typeof(decimal));
             }
         }
     }
