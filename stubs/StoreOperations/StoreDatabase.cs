@@ -44,7 +44,8 @@ namespace StoreOperations
             foreach (TSqlBatch b in ((TSqlScript)script).Batches)
                 foreach (TSqlStatement st in b.Statements)
                     batch.Run(st);
-            ds.WriteXml(FileName, XmlWriteMode.WriteSchema);
+            if (batch.Changed)
+                ds.WriteXml(FileName, XmlWriteMode.WriteSchema);
             return batch.Result ?? new DataTable();
         }
 
@@ -126,6 +127,7 @@ namespace StoreOperations
             public readonly Dictionary<string, object> Vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
             private readonly Dictionary<string, DataTypeReference> varTypes = new Dictionary<string, DataTypeReference>(StringComparer.OrdinalIgnoreCase);
             public DataTable Result;
+            public bool Changed;
 
             public Batch(StoreDatabase database)
             {
@@ -134,6 +136,7 @@ namespace StoreOperations
 
             public void Run(TSqlStatement st)
             {
+                Changed |= st is CreateTableStatement || st is InsertStatement || st is UpdateStatement || st is DeleteStatement;
                 if (st is DeclareVariableStatement)
                 {
                     foreach (DeclareVariableElement d in ((DeclareVariableStatement)st).Declarations)
