@@ -65,11 +65,7 @@ namespace Tests
         public void Enter(params object[] codeAmounts)
         {
             for (int i = 0; i < codeAmounts.Length; i += 2)
-            {
-                int iID = (int)Session.Database.Execute("SELECT ID FROM Tender WHERE Code = @C", "@C", codeAmounts[i]).Rows[0][0];
-                Session.Transaction.Tenders.Line(iID).AmountIn = Convert.ToDecimal(codeAmounts[i + 1]);
-                Session.Transaction.TotalDue += Convert.ToDecimal(codeAmounts[i + 1]);
-            }
+                Host.Enter(Session, (string)codeAmounts[i], Convert.ToDecimal(codeAmounts[i + 1]));
         }
 
         /// <summary>A later run of the host on the same store: a new session and transaction.</summary>

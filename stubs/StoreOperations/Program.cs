@@ -41,11 +41,8 @@ namespace StoreOperations
                     foreach (string w in words.Skip(1))
                     {
                         string[] kv = w.Split('=');
-                        DataTable t = session.Database.Execute("SELECT ID FROM Tender WHERE Code = @C", "@C", kv[0]);
-                        if (t.Rows.Count == 0) throw new ArgumentException("No tender with code " + kv[0]);
-                        session.Transaction.Tenders.Line((int)t.Rows[0][0]).AmountIn = decimal.Parse(kv[1], CultureInfo.InvariantCulture);
+                        Enter(session, kv[0], decimal.Parse(kv[1], CultureInfo.InvariantCulture));
                     }
-                    session.Transaction.TotalDue = session.Transaction.Tenders.Lines.Sum(l => (decimal)l.AmountIn);
                     return Tender(session) ? 0 : 1;
                 case "void":
                 case "return":
@@ -54,6 +51,15 @@ namespace StoreOperations
             }
             Console.WriteLine("unknown command " + words[0]);
             return 2;
+        }
+
+        /// <summary>Enters a tender of the sale by its code; the amount is added to what is due.</summary>
+        public static void Enter(Session session, string sCode, decimal dAmount)
+        {
+            DataTable t = session.Database.Execute("SELECT ID FROM Tender WHERE Code = @C", "@C", sCode);
+            if (t.Rows.Count == 0) throw new ArgumentException("No tender with code " + sCode);
+            session.Transaction.Tenders.Line((int)t.Rows[0][0]).AmountIn = dAmount;
+            session.Transaction.TotalDue += dAmount;
         }
 
         /// <summary>
