@@ -297,7 +297,7 @@ namespace StoreOperations
 
         private string Text(string sColumn)
         {
-            return row[sColumn] is DBNull ? "" : (string)row[sColumn];
+            return row[sColumn] as string;
         }
 
         public int StoreID { get { return (int)row["StoreID"]; } }

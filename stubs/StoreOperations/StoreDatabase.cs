@@ -211,6 +211,8 @@ namespace StoreOperations
                     rows.AddRange(Query(((SelectInsertSource)spec.InsertSource).Select, null).Rows.Cast<DataRow>().Select(r => r.ItemArray));
                 foreach (object[] values in rows)
                 {
+                    if (values.Length != cols.Count)
+                        throw new InvalidOperationException("The INSERT gives " + values.Length + " values for " + cols.Count + " columns.");
                     DataRow r = t.NewRow();
                     foreach (DataColumn ai in t.Columns.Cast<DataColumn>().Where(c => c.AutoIncrement))
                         r[ai] = To(t.Rows.Count == 0 ? 1 : t.Rows.Cast<DataRow>().Max(x => Convert.ToInt64(x[ai])) + 1, ai.DataType);
