@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using MercuryShield;
 using StoreOperations;
 using Xunit;
@@ -70,12 +72,32 @@ namespace Tests
         public void VoidOfARecalledTransactionVoidsItsCards()
         {
             Pos pos = new Pos().Start();
-            pos.Next().Enter("MPS-VS", 25m, "MPS-MC", 10m);
+            pos.Next().Enter("MPS-VS", 25.50m, "MPS-MC", 10m);
             using (new Ui(Pos.Swipe))
                 Assert.True(Host.Tender(pos.Session));
+            // A cancelled swipe stops the void without an error.
             pos.Next().Session.RecallTransaction(3, 1);
-            using (new Ui(Pos.Swipe))
-                Assert.True(Host.Tender(pos.Session));
+            using (Ui ui = new Ui(f => f is MercuryPaymentAddin.SwipeCardDlg && Ui.Click(f, "btnCancel")))
+            {
+                Assert.False(Host.Tender(pos.Session));
+                Assert.Empty(ui.Messages);
+            }
+            // The original tender rows are found on a register with a decimal comma too.
+            pos.Next().Session.RecallTransaction(3, 1);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (Ui ui = new Ui(Pos.Swipe))
+                {
+                    Assert.True(Host.Tender(pos.Session));
+                    Assert.Empty(ui.Messages);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.All(ProcessorState.Load().Records, r => Assert.True(r.Voided));
             Assert.Contains("VOID SALE", (string)pos.Session[1]);
         }
@@ -93,6 +115,19 @@ namespace Tests
             ProcessorRecord refund = ProcessorState.Load().Records.Single(r => r.Type == MSEnum.TransactionTypes.Return);
             Assert.Equal(25m, refund.Amount);
             Assert.Equal("-25", pos.Scalar("SELECT Amount FROM TenderEntry WHERE TransactionNumber = 2"));
+
+            // Stored auth data without its separators stops the return before later cards are refunded.
+            pos.Next().Enter("MPS-VS", 30m, "MPS-MC", 10m);
+            using (new Ui(Pos.Swipe))
+                Assert.True(Host.Tender(pos.Session));
+            pos.Next().Session.RecallTransaction(1, 3);
+            pos.Session.Database.Execute("INSERT INTO TenderEntry (TransactionNumber, TenderID, Amount, AccountHolder) VALUES (4, 2, 30, 'X')");
+            using (Ui ui = new Ui(Pos.Swipe))
+            {
+                Assert.False(Host.Tender(pos.Session));
+                Assert.Contains("cannot find auth code", ui.Messages);
+            }
+            Assert.Single(ProcessorState.Load().Records, r => r.Type == MSEnum.TransactionTypes.Return);
         }
     }
 }

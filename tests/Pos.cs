@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using StoreOperations;
 using Xunit;
@@ -76,6 +78,18 @@ namespace Tests
         }
 
         public Form Window;
+        /// <summary>The window's controls, kept for the checks after the window is disposed.</summary>
+        public List<Control> WindowControls;
+
+        static IEnumerable<Control> Tree(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Tree(x)));
+        }
+
+        public T Control<T>(string sName) where T : Control
+        {
+            return WindowControls.OfType<T>().First(c => c.Name == sName);
+        }
 
         /// <summary>
         /// Presses the add-in's custom button; in the window that opens, clicks sButton (if any)
@@ -87,6 +101,7 @@ namespace Tests
             {
                 if (!(f is MercuryPaymentAddin.PaymentBridgeFrm)) return answer != null && answer(f);
                 Window = f;
+                WindowControls = Tree(f).ToList();
                 return Ui.Do(f, () =>
                 {
                     if (sButton != null) Ui.Get<Button>(f, sButton).PerformClick();

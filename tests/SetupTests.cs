@@ -99,6 +99,9 @@ namespace Tests
             }));
             Assert.False(bClerkPurge);
 
+            // A receipt whose register row is gone is listed with no register number.
+            pos.Session.Database.Execute("INSERT INTO MPSFailedTransactions (RegisterID, TransactionTime, TenderDescription, ReceiptText, Amount) VALUES (9, '2020/01/01 00:00:00', 'Debit', 'x\n', 5)");
+            string sRegister = null;
             int iPdfs = TenderBranchTests.Pdfs().Length;
             pos.Next("1").Press("btnFailedReceipts", f => f is PurgeFrm ? Ui.Do(f, () =>
                 {
@@ -109,13 +112,15 @@ namespace Tests
                 {
                     DataGridView grid = Ui.Get<DataGridView>(f, "dgvReceipts");
                     tenders = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+                    sRegister = (string)grid.Rows[2].Cells[4].Value;
                     grid.Rows[0].Selected = true;
                     Ui.Get<Button>(f, "btnPrint").PerformClick();
                     Ui.Get<Button>(f, "btnPurge").PerformClick();
                     iRowsLeft = grid.Rows.Count;
                     f.Close();
                 }));
-            Assert.Equal(new[] { "MasterCard", "Visa" }, tenders);
+            Assert.Equal(new[] { "MasterCard", "Visa", "Debit" }, tenders);
+            Assert.Equal("", sRegister);
             Assert.Equal(0, iRowsLeft);
             Assert.Equal("0", pos.Scalar("SELECT COUNT(*) FROM MPSFailedTransactions"));
             for (int i = 0; i < 100 && TenderBranchTests.Pdfs().Length == iPdfs; i++) Thread.Sleep(100);

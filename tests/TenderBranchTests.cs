@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -48,9 +49,25 @@ namespace Tests
             pos.Next().Enter("MPS-VS", 25m);
             using (new Ui(Pos.Swipe))
                 Host.Tender(pos.Session);
+            // The failed receipt is stored and the retry offered with no second address line, on a
+            // register with a decimal comma.
+            pos.Session.Database.Execute("UPDATE Configuration SET StoreAddress2 = NULL");
             pos.Next().Enter("MPS-VS", 25m);
-            using (new Ui(f => Pos.Swipe(f) || Ui.IsMessage(f, "override") && Ui.Click(f, "No")))
-                Assert.False(Host.Tender(pos.Session));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (Ui ui = new Ui(f => Pos.Swipe(f) || Ui.IsMessage(f, "override") && Ui.Click(f, "No")))
+                {
+                    Assert.False(Host.Tender(pos.Session));
+                    Assert.Contains("AP DUPE\nWould you like to override the duplicate?", ui.Messages);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("1", pos.Scalar("SELECT COUNT(*) FROM MPSFailedTransactions WHERE Amount = 25"));
             Assert.Equal("1", pos.Scalar("SELECT COUNT(*) FROM TenderEntry"));
         }
 

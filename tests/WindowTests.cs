@@ -25,7 +25,7 @@ namespace Tests
 
         static bool Enabled(Pos pos, string sButton)
         {
-            return Ui.Get<Button>(pos.Window, sButton).Enabled;
+            return pos.Control<Button>(sButton).Enabled;
         }
 
         [Fact]
@@ -33,7 +33,7 @@ namespace Tests
         {
             Pos pos = new Pos().Start();
             pos.Press(null);
-            Assert.Equal(typeof(PaymentBridgeFrm).Assembly.GetName().Version.ToString(), Ui.Get<Label>(pos.Window, "lblVersion").Text);
+            Assert.Equal(typeof(PaymentBridgeFrm).Assembly.GetName().Version.ToString(), pos.Control<Label>("lblVersion").Text);
             Assert.True(new[] { "btnCloseBatch", "btnPrintTotals", "btnForcePost", "btnSetup" }.All(b => Enabled(pos, b)));
 
             QSSession qs = new QSSession(pos.Session, "MercuryPaymentBridge");

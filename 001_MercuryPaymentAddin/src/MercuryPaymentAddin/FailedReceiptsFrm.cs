@@ -31,7 +31,7 @@ namespace MercuryPaymentAddin
 			dgvReceipts.Rows.Clear();
 
 			// Style 120 formats the time as yyyy-mm-dd hh:mi:ss. Rows come newest first.
-			// Register.Number is read as a 16-bit value.
+			// Register.Number is shown as text, empty when the register row is missing.
 			qs.SQLCommand = "SELECT CONVERT(NVARCHAR, TransactionTime, 120), TenderDescription, ReceiptText, Amount, Register.Number "
                 + "FROM MPSFailedTransactions "
                 + "LEFT JOIN Register ON Register.ID = RegisterID "
@@ -40,7 +40,7 @@ namespace MercuryPaymentAddin
 			while (!rs.EOF)
 			{
 				decimal dec = (decimal)rs.Fields[3].Value;
-				int registerNumber = (Int16) rs.Fields[4].Value;
+				object registerNumber = rs.Fields[4].Value;
 				dgvReceipts.Rows.Add((string)rs.Fields[0].Value, (string)rs.Fields[1].Value, (string)rs.Fields[2].Value, dec.ToString("C"), registerNumber.ToString());
 				rs.MoveNext();
 			}
@@ -107,7 +107,7 @@ namespace MercuryPaymentAddin
             }
 
             // If more lines exist, print another page.
-            if (line != null)
+            if (line != null && PrinterString.IndexOf("\n") != -1)
                 ev.HasMorePages = true;
             else
                 ev.HasMorePages = false;
@@ -138,10 +138,12 @@ namespace MercuryPaymentAddin
 
 			if (frm.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 			{
+				frm.Dispose();
 				return;
 			}
 
 			DateTime dt = frm.dtPurge;
+			frm.Dispose();
 
 			// Rows from before midnight of the chosen day are deleted, so that day itself is kept.
 			// The quoted slashes keep the date separator fixed across cultures. The grid is

@@ -36,6 +36,7 @@ namespace MercuryPaymentAddin
                 // same connection.
                 frm.qs = qs;
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch (Exception e)
             {

@@ -86,13 +86,15 @@ namespace MercuryPaymentAddin
 			else if(res == DialogResult.Yes) 
 				PrintTotals(true);
             	
-			// The panel is shown before the requests; an early return when CreateRequest yields
-			// null leaves it visible.
+			// The panel is shown before the requests and hidden again on every way out.
 			pnlProcessing.Visible = true;
 
 			Request request = Objs.CreateRequest(qs);
 			if (request == null) 
+			{
+				pnlProcessing.Visible = false;
 				return;
+			}
 
 			request.TenderType = TenderTypes.NotSet;
             request.TransactionType = TransactionTypes.BatchSummary;
@@ -118,7 +120,10 @@ namespace MercuryPaymentAddin
 			// It is reached only when the summary succeeded.
 			request = Objs.CreateRequest(qs);
 			if (request == null) 
+			{
+				pnlProcessing.Visible = false;
 				return;
+			}
 
             request.TenderType = TenderTypes.NotSet;
             request.TransactionType = TransactionTypes.Batch;
@@ -238,7 +243,10 @@ namespace MercuryPaymentAddin
 
             Request request = Objs.CreateRequest(qs);
             if (request == null)
+            {
+                pnlProcessing.Visible = false;
                 return;
+            }
 
             request.TenderType = TenderTypes.NotSet;
             request.TransactionType = TransactionTypes.BatchSummary;
@@ -528,7 +536,10 @@ namespace MercuryPaymentAddin
 
             Request request = Objs.CreateRequest(qs);
             if (request == null)
+            {
+                pnlProcessing.Visible = false;
                 return;
+            }
             
             request.TransactionType = MSEnum.TransactionTypes.StatusInquiry;
             MercuryShieldUI mercuryShieldUI = new MercuryShieldUI(request);
@@ -555,7 +566,10 @@ namespace MercuryPaymentAddin
 
             Request request = Objs.CreateRequest(qs);
             if (request == null)
+            {
+                pnlProcessing.Visible = false;
                 return;
+            }
 
             // Parameters must download successfully before the key exchange is tried; a failure
             // stops here.
@@ -576,7 +590,10 @@ namespace MercuryPaymentAddin
 
             request = Objs.CreateRequest(qs);
             if (request == null)
+            {
+                pnlProcessing.Visible = false;
                 return;
+            }
 
             request.TransactionType = MSEnum.TransactionTypes.KeyExchange;
             mercuryShieldUI = new MercuryShieldUI(request);
@@ -623,7 +640,10 @@ namespace MercuryPaymentAddin
 
             Request request = Objs.CreateRequest(qs);
             if (request == null)
+            {
+                pnlProcessing.Visible = false;
                 return;
+            }
 
             request.TenderType = TenderTypes.NotSet;
             // A report type outside these four leaves the request's TransactionType at whatever

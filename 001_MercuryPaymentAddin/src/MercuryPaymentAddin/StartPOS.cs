@@ -30,6 +30,7 @@ namespace MercuryPaymentAddin
             // Every early return resets the cursor, but the catch path does not, so the wait
             // cursor can stay set after an error.
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+            ProcessingScreen ps = null;
 
             try
             {
@@ -66,7 +67,7 @@ namespace MercuryPaymentAddin
                 qs.ExecSQLQuery();
 
                 string Server = qs.GetRSetting("NETePayServer");
-                ProcessingScreen ps = new ProcessingScreen("Initializing PIN Pad...");
+                ps = new ProcessingScreen("Initializing PIN Pad...");
                 ps.Show();
 
                 if (Server == "127.0.0.1" || Server == "")
@@ -140,6 +141,8 @@ namespace MercuryPaymentAddin
             }
             catch (Exception e)
             {
+                if (ps != null)
+                    ps.Close();
                 System.Windows.Forms.MessageBox.Show("There was an error: " + e.Message, AddinName);
                 return false;
             }

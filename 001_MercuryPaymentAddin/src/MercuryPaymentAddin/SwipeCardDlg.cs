@@ -44,7 +44,8 @@ namespace MercuryPaymentAddin
             
             Cursor.Current = Cursors.WaitCursor;
             this.pnlProcessing.Visible = true;
-            // Blocks the UI thread until the processor returns.
+            // Painted now, because the call below blocks the UI thread until the processor returns.
+            this.pnlProcessing.Refresh();
             ui.ProcessTransactionNoUI();
             resp = ui.MercuryShieldResponse;
             Cursor.Current = Cursors.Default;

@@ -517,7 +517,7 @@ namespace MercuryPaymentAddin
                 count++;
             }
             // If more lines exist, print another page.
-            if (line != null)
+            if (line != null && PrinterString.IndexOf("\n") != -1)
                 ev.HasMorePages = true;
             else
                 ev.HasMorePages = false;
@@ -696,8 +696,8 @@ namespace MercuryPaymentAddin
                             string sql2 = "SELECT AccountHolder, ID, CreditCardNumber FROM TenderEntry WHERE TenderID = " + Key;
                             sql2 += " AND TransactionNumber = " + iRecallID.ToString();
                             // The match needs exact equality with the stored Amount, so the
-                            // decimal text has to match the stored value.
-                            sql2 += " AND Amount = " + dAmount.ToString();
+                            // decimal text is written with "." whatever the culture.
+                            sql2 += " AND Amount = " + dAmount.ToString(System.Globalization.CultureInfo.InvariantCulture);
                             sql2 += " ORDER BY ID";
 
 
@@ -785,6 +785,11 @@ namespace MercuryPaymentAddin
                                 scDlg.ShowDialog();
 
                                 resp = scDlg.resp;   // this will be null if they canceled out.
+                                if (resp == null)
+                                {
+                                    NotTry = true;
+                                    break;  // cancelled: stop as for a void not retried
+                                }
 
                                 Objs.SaveSequenceNumber(qs, resp.SequenceNo);
 
@@ -1002,7 +1007,7 @@ namespace MercuryPaymentAddin
                             string sql2 = "SELECT AccountHolder, ID FROM TenderEntry WHERE TenderID = " + Key;
                             // The lookup uses the current transaction number, not a recall ID.
                             sql2 += " AND TransactionNumber = " + TransNum.ToString();
-                            sql2 += " AND Amount = " + dAmount.ToString();
+                            sql2 += " AND Amount = " + dAmount.ToString(System.Globalization.CultureInfo.InvariantCulture);
                             sql2 += " ORDER BY ID";
 
 
@@ -1035,11 +1040,10 @@ namespace MercuryPaymentAddin
                                 if (Pos1 == -1)
                                 {
                                     MessageBox.Show("cannot find auth code", AddinName);
-                                    // A malformed stored value skips this card and marks rollback.
-                                    // The loop then goes on to the later cards, and those are
-                                    // still refunded and then voided.
+                                    // A malformed stored value stops here and rolls back the
+                                    // refunds already approved; later cards are not refunded.
                                     VoidRest = true; // void the rest of the tenders
-                                    continue;
+                                    break;
                                 }
                                 AuthCode = sAccountHolder.Substring(0, Pos1);
                                 int Pos2 = sAccountHolder.IndexOf("|", Pos1 + 1);
@@ -1048,7 +1052,7 @@ namespace MercuryPaymentAddin
                                 {
                                     MessageBox.Show("cannot find reference number", AddinName);
                                     VoidRest = true;
-                                    continue;
+                                    break;
                                 }
                                 ReferenceNumber = sAccountHolder.Substring(Pos1 + 1, Pos2 - Pos1 - 1);
                             }
@@ -1417,7 +1421,7 @@ namespace MercuryPaymentAddin
             sql += "'" + rec1.Replace("'", "''") + "', ";
             // The trailing SELECT 0 returns a row set, so OpenRecordset gives back a Recordset
             // that can be closed.
-            sql += dAmount.ToString("F2") + ") SELECT 0";
+            sql += dAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + ") SELECT 0";
 
 
             Recordset savetransaction;
@@ -1436,9 +1440,8 @@ namespace MercuryPaymentAddin
 
         private string CenterJustify(string sLine)
         {
-            // Empty input returns empty so that blank address lines add no padding. Null is not
-            // checked here, so a null value would throw at the Length check.
-            if (sLine == "")
+            // Empty or null input returns empty so that blank address lines add no padding.
+            if (sLine == null || sLine == "")
                 return "";
 
             string out1 = "";

@@ -337,8 +337,10 @@ namespace QSRulesInterface
             {
                 throw new System.Exception("Cannot set first and last name separately for a shipping address. Name must be specified as single variable");
             }
-            // Two separate writes, each with its own reload. If the last name exceeds 50
-            // characters it throws after the first name has already been saved.
+            // Two separate writes, each with its own reload. A last name over 50 characters throws
+            // before the first name is saved.
+            if (sLast != null && sLast.Length > 50)
+                throw new System.Exception("LastName exceeds maximum length of 50 characters.");
             SetField("FirstName", sFirst, 30);
             SetField("LastName", sLast, 50);
         }
