@@ -23,10 +23,10 @@ namespace HooksIn
             if (ProcessPOSUser.Length > 0)
             {
                 ProcessPOSUser = System.Diagnostics.Process.GetProcessesByName("SOPOSUSER");
-                if (ProcessPOSUser.Length > 0)
+                foreach (System.Diagnostics.Process proc in ProcessPOSUser)
                 {
-                    ProcessPOSUser[0].Kill();
-                    ProcessPOSUser[0].WaitForExit();
+                    proc.Kill();
+                    proc.WaitForExit();
                     boolReloadPOSXE = true;
                 }
             }
@@ -35,10 +35,10 @@ namespace HooksIn
             if (ProcessManager.Length > 0)
             {
                 ProcessManager = System.Diagnostics.Process.GetProcessesByName("SOMANAGER");
-                if (ProcessManager.Length > 0)
+                foreach (System.Diagnostics.Process proc in ProcessManager)
                 {
-                    ProcessManager[0].Kill();
-                    ProcessManager[0].WaitForExit();
+                    proc.Kill();
+                    proc.WaitForExit();
                     boolReloadPOSXE = true;
                 }
             }

@@ -16,14 +16,14 @@ namespace HooksOut
 
             // look for POS / BackOffice processes, and if so, kill them!
             Process[] posProcs = Process.GetProcessesByName("SOPOSUSER");
-            // Only the first matching process is killed and awaited.
+            // Every matching process is killed and awaited.
             if(posProcs.Length > 0)
             {
                 posProcs = Process.GetProcessesByName("SOPOSUSER");
-                if(posProcs.Length > 0)
+                foreach(Process posProc in posProcs)
                 {
-                    posProcs[0].Kill();
-                    posProcs[0].WaitForExit();
+                    posProc.Kill();
+                    posProc.WaitForExit();
                     processesKilled = true;
                 }
             }
@@ -32,10 +32,10 @@ namespace HooksOut
             if(bkProcs.Length > 0)
             {
                 bkProcs = Process.GetProcessesByName("SOMANAGER");
-                if(bkProcs.Length > 0)
+                foreach(Process bkProc in bkProcs)
                 {
-                    bkProcs[0].Kill();
-                    bkProcs[0].WaitForExit();
+                    bkProc.Kill();
+                    bkProc.WaitForExit();
                     processesKilled = true;
                 }
             }
@@ -60,6 +60,7 @@ namespace HooksOut
                 string padNumber = i.ToString().PadLeft(3, '0');
                 RegistryKey thisNumKey = hooksKey.OpenSubKey(padNumber);
                 string displayName = (string) thisNumKey.GetValue("Caption");
+                thisNumKey.Close();
                 if(displayName.Contains(AddinName))
                     RemoveHook(hooksKey, i);
             }
@@ -74,6 +75,9 @@ namespace HooksOut
             string numberString = number.ToString().PadLeft(3, '0');
 
             RegistryKey numkey = addinkey.CreateSubKey(numberString);
+            // Hooks above the first foreign one found are this add-in's too, so Count drops to
+            // that hook's index, or to the freed slot when none is found.
+            int newCount = number;
 
             // The scan runs from the highest index downward and stops before reaching the freed
             // slot. With Count 5 and number 1, it checks 004, 003 and 002.
@@ -92,20 +96,22 @@ namespace HooksOut
 
                 string displaynameL1 = (string) nextNumKey.GetValue("Caption");
                 // The first hook found that is not this add-in has all its values copied into the
-                // freed slot.
+                // freed slot, in place of the removed hook's values.
                 if(displaynameL1.Contains(AddinName) == false)
                 {
+                    foreach(string name in numkey.GetValueNames())
+                        numkey.DeleteValue(name);
                     string[] namesL1 = nextNumKey.GetValueNames();
                     foreach(string name in namesL1)
                     {
                         numkey.SetValue(name, nextNumKey.GetValue(name));
                     }
+                    newCount = numHooks - i;
                     break;
                 }                
             }
 
-            // Count always drops by one here, whether or not a hook was copied.
-            addinkey.SetValue("Count", (numHooks - 1).ToString());
+            addinkey.SetValue("Count", newCount.ToString());
         }
 
     }
