@@ -1,7 +1,5 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using MercuryShield;
 using StoreOperations;
 using Xunit;
@@ -84,20 +82,14 @@ namespace Tests
             }
             // The original tender rows are found on a register with a decimal comma too.
             pos.Next().Session.RecallTransaction(3, 1);
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
+            TestDir.InCulture("de-DE", () =>
             {
                 using (Ui ui = new Ui(Pos.Swipe))
                 {
                     Assert.True(Host.Tender(pos.Session));
                     Assert.Empty(ui.Messages);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
             Assert.All(ProcessorState.Load().Records, r => Assert.True(r.Voided));
             Assert.Contains("VOID SALE", (string)pos.Session[1]);
         }

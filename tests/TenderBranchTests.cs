@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -53,20 +52,14 @@ namespace Tests
             // register with a decimal comma.
             pos.Session.Database.Execute("UPDATE Configuration SET StoreAddress2 = NULL");
             pos.Next().Enter("MPS-VS", 25m);
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
+            TestDir.InCulture("de-DE", () =>
             {
                 using (Ui ui = new Ui(f => Pos.Swipe(f) || Ui.IsMessage(f, "override") && Ui.Click(f, "No")))
                 {
                     Assert.False(Host.Tender(pos.Session));
                     Assert.Contains("AP DUPE\nWould you like to override the duplicate?", ui.Messages);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
             Assert.Equal("1", pos.Scalar("SELECT COUNT(*) FROM MPSFailedTransactions WHERE Amount = 25"));
             Assert.Equal("1", pos.Scalar("SELECT COUNT(*) FROM TenderEntry"));
         }
