@@ -50,8 +50,8 @@ namespace HooksIn
             }
      
 
-            RegistryKey rkRMSActions = Registry.LocalMachine.CreateSubKey("SOFTWARE").CreateSubKey("Microsoft");
-            RegistryKey rkRMSStoreOperations = rkRMSActions.CreateSubKey("Retail Management System").CreateSubKey("Store Operations");
+            RegistryKey rkMicrosoft = Registry.LocalMachine.CreateSubKey("SOFTWARE").CreateSubKey("Microsoft");
+            RegistryKey rkRMSStoreOperations = rkMicrosoft.CreateSubKey("Retail Management System").CreateSubKey("Store Operations");
             RegistryKey rkRMSHooks = rkRMSStoreOperations.CreateSubKey("Hooks");
 
             //open the registry and read the number of commands to loop through

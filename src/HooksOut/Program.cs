@@ -84,25 +84,25 @@ namespace HooksOut
             for(int i=1; i<=numHooks; i++)
             {
                 // load the next hook
-                string lNumString = (numHooks - i).ToString().PadLeft(3, '0');
+                string nextNumString = (numHooks - i).ToString().PadLeft(3, '0');
                 if(numHooks - i <= number)
                     break;
                 
-                RegistryKey nextNumKey = addinkey.OpenSubKey(lNumString);
+                RegistryKey nextNumKey = addinkey.OpenSubKey(nextNumString);
 
                 // A missing subkey ends the removal without lowering Count.
                 if(nextNumKey == null)
                     return;
 
-                string displaynameL1 = (string) nextNumKey.GetValue("Caption");
+                string nextDisplayName = (string) nextNumKey.GetValue("Caption");
                 // The first hook found that is not this add-in has all its values copied into the
                 // freed slot, in place of the removed hook's values.
-                if(displaynameL1.Contains(AddinName) == false)
+                if(nextDisplayName.Contains(AddinName) == false)
                 {
                     foreach(string name in numkey.GetValueNames())
                         numkey.DeleteValue(name);
-                    string[] namesL1 = nextNumKey.GetValueNames();
-                    foreach(string name in namesL1)
+                    string[] nextNames = nextNumKey.GetValueNames();
+                    foreach(string name in nextNames)
                     {
                         numkey.SetValue(name, nextNumKey.GetValue(name));
                     }

@@ -512,17 +512,17 @@ namespace MercuryPaymentAddin
                     condNode.AppendChild(textNode1);
                     ifNode1.AppendChild(condNode);
                     XmlNode thenNode = xdoc.CreateNode(XmlNodeType.Element, "THEN", xdoc.NamespaceURI);
-                    XmlNode firtTable = xdoc.CreateNode(XmlNodeType.Element, "TABLE", xdoc.NamespaceURI);
+                    XmlNode firstTable = xdoc.CreateNode(XmlNodeType.Element, "TABLE", xdoc.NamespaceURI);
                     XmlNode firstFont = xdoc.CreateNode(XmlNodeType.Element, "FONT", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = " \"Mercury\" ";
                     firstFont.AppendChild(textNode1);
-                    firtTable.AppendChild(firstFont);
+                    firstTable.AppendChild(firstFont);
                     XmlNode firstBorder = xdoc.CreateNode(XmlNodeType.Element, "BORDER", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = " tbNone ";
                     firstBorder.AppendChild(textNode1);
-                    firtTable.AppendChild(firstBorder);
+                    firstTable.AppendChild(firstBorder);
                     XmlNode fcolhdrNode = xdoc.CreateNode(XmlNodeType.Element, "COLUMNHEADER", xdoc.NamespaceURI);
                     XmlNode falignNode = xdoc.CreateNode(XmlNodeType.Element, "ALIGNMENT", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
@@ -536,21 +536,21 @@ namespace MercuryPaymentAddin
                     // A node can have only one parent, so every reuse appends a Clone. sizeNode
                     // itself is never attached.
                     fcolhdrNode.AppendChild(sizeNode.Clone());
-                    firtTable.AppendChild(fcolhdrNode);
+                    firstTable.AppendChild(fcolhdrNode);
                     // An empty ROW acts as a blank spacer line. Clones of it pad the tables.
                     XmlNode tableNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = "";
                     tableNode.AppendChild(textNode1);
-                    firtTable.AppendChild(tableNode);
+                    firstTable.AppendChild(tableNode);
                     XmlNode rowNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = " \"Copie Client / Customer Copy\" ";
                     rowNode.AppendChild(textNode1);
-                    firtTable.AppendChild(rowNode);
-                    firtTable.AppendChild(tableNode.Clone());
-                    firtTable.AppendChild(tableNode.Clone());
-                    thenNode.AppendChild(firtTable);
+                    firstTable.AppendChild(rowNode);
+                    firstTable.AppendChild(tableNode.Clone());
+                    firstTable.AppendChild(tableNode.Clone());
+                    thenNode.AppendChild(firstTable);
                     XmlNode secondTable = xdoc.CreateNode(XmlNodeType.Element, "TABLE", xdoc.NamespaceURI);
                     secondTable.AppendChild(firstFont.Clone());
                     secondTable.AppendChild(firstBorder.Clone());

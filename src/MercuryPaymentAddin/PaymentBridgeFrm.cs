@@ -143,7 +143,7 @@ namespace MercuryPaymentAddin
 
             MessageBox.Show("Batch closed successfully", PaymentBridge.AddinName);
 
-            //set AccountHolder = currupsurf | ###1
+            // closed tenders: AccountHolder "auth|reference|0" becomes "auth|reference|1"
             qs.SQLCommand = "UPDATE TenderEntry SET AccountHolder = " +
                             "SUBSTRING(AccountHolder, 1, LEN(AccountHolder) - 1) + '1' " +
                             "WHERE RIGHT(AccountHolder, 2) = '|0' ";

@@ -74,8 +74,8 @@ namespace MercuryPaymentAddin
                 {
                     // The host is started only when no process of that name is running, so it is
                     // never launched twice.
-                    System.Diagnostics.Process[] tmr = System.Diagnostics.Process.GetProcessesByName("DSIMercuryEMVAdvantageIP_Host");
-                    if (tmr.Length == 0)
+                    System.Diagnostics.Process[] hostProcs = System.Diagnostics.Process.GetProcessesByName("DSIMercuryEMVAdvantageIP_Host");
+                    if (hostProcs.Length == 0)
                     {
                         try
                         {

@@ -46,31 +46,31 @@ namespace MercuryPaymentAddin
                 // leaves the default, because the conversion error is swallowed.
                 int iBridgeVariable = 1;
                 string sql = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'SessionVariable1' AND RegisterID = " + RegisterID.ToString();
-                Recordset reg = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
-                if (!reg.EOF)
+                Recordset rsSetting = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
+                if (!rsSetting.EOF)
                 {
-                    string sBridgeVariable = (string)reg.Fields[0].Value;
+                    string sBridgeVariable = (string)rsSetting.Fields[0].Value;
                     try
                     {
                         iBridgeVariable = Convert.ToInt32(sBridgeVariable);
                     }
                     catch { }
                 }
-                reg.Close();
+                rsSetting.Close();
 
                 int iBridgeVariable2 = 2;
                 sql = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'SessionVariable2' AND RegisterID = " + RegisterID.ToString();
-                reg = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
-                if (!reg.EOF)
+                rsSetting = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
+                if (!rsSetting.EOF)
                 {
-                    string sBridgeVariable2 = (string)reg.Fields[0].Value;
+                    string sBridgeVariable2 = (string)rsSetting.Fields[0].Value;
                     try
                     {
                         iBridgeVariable2 = Convert.ToInt32(sBridgeVariable2);
                     }
                     catch { }
                 }
-                reg.Close();
+                rsSetting.Close();
 
                 // clear both session variables
                 Objs.Set(session, "Variable", iBridgeVariable, "");
@@ -135,8 +135,8 @@ namespace MercuryPaymentAddin
 
                 int entered = 0;
 
-                object creditCard = null;
-                object debitCard = null;
+                object masterCard = null;
+                object visaCard = null;
 
                 // The first pass finds the MPS-MC and MPS-VS descriptors, including those on
                 // tenders that were not entered. These are used later to swap a tender when the
@@ -159,11 +159,11 @@ namespace MercuryPaymentAddin
 
                     if (code.ToUpper() == "MPS-MC")
                     {
-                        creditCard = Descriptor;
+                        masterCard = Descriptor;
                     }
                     else if (code.ToUpper() == "MPS-VS")
                     {
-                        debitCard = Descriptor;
+                        visaCard = Descriptor;
                     }
 
                     // This check is case-sensitive, while the swap checks use ToUpper, so a
@@ -191,13 +191,13 @@ namespace MercuryPaymentAddin
                 int iBridgeVariable = 1;
 
                 string sql1 = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'SessionVariable1' AND RegisterID = " + RegisterID.ToString();
-                Recordset reg = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
-                if (!reg.EOF)
+                Recordset rsSetting = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
+                if (!rsSetting.EOF)
                 {
-                    string sBridgeVariable = (string)reg.Fields[0].Value;
+                    string sBridgeVariable = (string)rsSetting.Fields[0].Value;
                     iBridgeVariable = Convert.ToInt32(sBridgeVariable);
                 }
-                reg.Close();
+                rsSetting.Close();
                 // we have  < 6
                 // get the tenders
 
@@ -336,15 +336,15 @@ namespace MercuryPaymentAddin
                             // need to reassign the tender type, and the transaction changed so the tender object is <<deleted>> and no longer valid
                             if (code.ToUpper() == "MPS-MC" && resp.CardType.ToUpper() == "VISA")
                             {
-                                // code changed to debit, change the tender
-                                Item = Objs.Exec(tenders, "Add", debitCard);
-                                sTenderDesc = (string)Objs.Get(debitCard, "Description");
+                                // the card read is a Visa, change the tender
+                                Item = Objs.Exec(tenders, "Add", visaCard);
+                                sTenderDesc = (string)Objs.Get(visaCard, "Description");
                             }
                             else if (code.ToUpper() == "MPS-VS" && resp.CardType.ToUpper() == "M/C")
                             {
-                                // code changed to credit, change the tender
-                                Item = Objs.Exec(tenders, "Add", creditCard);
-                                sTenderDesc = (string)Objs.Get(creditCard, "Description");
+                                // the card read is a MasterCard, change the tender
+                                Item = Objs.Exec(tenders, "Add", masterCard);
+                                sTenderDesc = (string)Objs.Get(masterCard, "Description");
                             }
                             if (Item != null)
                             {
@@ -588,13 +588,13 @@ namespace MercuryPaymentAddin
                 int iBridgeVariable = 1;
 
                 string sql1 = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'SessionVariable1' AND RegisterID = " + RegisterID.ToString();
-                Recordset reg = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
-                if (!reg.EOF)
+                Recordset rsSetting = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
+                if (!rsSetting.EOF)
                 {
-                    string sBridgeVariable = (string)reg.Fields[0].Value;
+                    string sBridgeVariable = (string)rsSetting.Fields[0].Value;
                     iBridgeVariable = Convert.ToInt32(sBridgeVariable);
                 }
-                reg.Close();
+                rsSetting.Close();
 
                 Objs.Set(session, "Variable", iBridgeVariable, "");
 
@@ -605,8 +605,8 @@ namespace MercuryPaymentAddin
 
                 int entered = 0;
 
-                object creditCard = null;
-                object debitCard = null;
+                object masterCard = null;
+                object visaCard = null;
 
                 for (int i = 0; i < Count; i++)
                 {
@@ -626,11 +626,11 @@ namespace MercuryPaymentAddin
 
                     if (code.ToUpper() == "MPS-MC")
                     {
-                        creditCard = Descriptor;
+                        masterCard = Descriptor;
                     }
                     else if (code.ToUpper() == "MPS-VS")
                     {
-                        debitCard = Descriptor;
+                        visaCard = Descriptor;
                     }
 
 
@@ -701,23 +701,23 @@ namespace MercuryPaymentAddin
                             sql2 += " ORDER BY ID";
 
 
-                            Recordset tt = (Recordset)Objs.Exec(session, "OpenRecordset", sql2, true);
+                            Recordset rsEntries = (Recordset)Objs.Exec(session, "OpenRecordset", sql2, true);
                             string sAccountHolder = "";
                             string sCreditCardNumber = "";
-                            while (!tt.EOF)
+                            while (!rsEntries.EOF)
                             {
-                                sAccountHolder = (string)tt.Fields[0].Value;
-                                int ID = (int)tt.Fields[1].Value;
-                                sCreditCardNumber = (string)tt.Fields[2].Value;
+                                sAccountHolder = (string)rsEntries.Fields[0].Value;
+                                int ID = (int)rsEntries.Fields[1].Value;
+                                sCreditCardNumber = (string)rsEntries.Fields[2].Value;
                                 if (AccountIDs.Contains(ID))
                                 {
-                                    tt.MoveNext();
+                                    rsEntries.MoveNext();
                                     continue;
                                 }
                                 AccountIDs.Add(ID);
                                 break;
                             }
-                            tt.Close();
+                            rsEntries.Close();
 
                             int Pos1 = sAccountHolder.IndexOf("|");
                             // If no row matched, sAccountHolder stays empty, so this tender is
@@ -829,15 +829,15 @@ namespace MercuryPaymentAddin
                             object Item = null;
                             if (code.ToUpper() == "MPS-MC" && resp.CardType.ToUpper() == "VISA")
                             {
-                                // code changed to debit, change the tender
-                                Item = Objs.Exec(tenders, "Add", debitCard);
-                                sTenderDesc = (string)Objs.Get(debitCard, "Description");
+                                // the card read is a Visa, change the tender
+                                Item = Objs.Exec(tenders, "Add", visaCard);
+                                sTenderDesc = (string)Objs.Get(visaCard, "Description");
                             }
                             else if (code.ToUpper() == "MPS-VS" && resp.CardType.ToUpper() == "M/C")
                             {
-                                // code changed to credit, change the tender
-                                Item = Objs.Exec(tenders, "Add", creditCard);
-                                sTenderDesc = (string)Objs.Get(creditCard, "Description");
+                                // the card read is a MasterCard, change the tender
+                                Item = Objs.Exec(tenders, "Add", masterCard);
+                                sTenderDesc = (string)Objs.Get(masterCard, "Description");
                             }
                             if (Item != null)
                             {
@@ -897,13 +897,13 @@ namespace MercuryPaymentAddin
                 int iBridgeVariable = 1;
 
                 string sql1 = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'SessionVariable1' AND RegisterID = " + RegisterID.ToString();
-                Recordset reg = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
-                if (!reg.EOF)
+                Recordset rsSetting = (Recordset)Objs.Exec(session, "OpenRecordset", sql1, true);
+                if (!rsSetting.EOF)
                 {
-                    string sBridgeVariable = (string)reg.Fields[0].Value;
+                    string sBridgeVariable = (string)rsSetting.Fields[0].Value;
                     iBridgeVariable = Convert.ToInt32(sBridgeVariable);
                 }
-                reg.Close();
+                rsSetting.Close();
 
                 Objs.Set(session, "Variable", iBridgeVariable, "");
 
@@ -918,8 +918,8 @@ namespace MercuryPaymentAddin
 
                 int entered = 0;
 
-                object creditCard = null;
-                object debitCard = null;
+                object masterCard = null;
+                object visaCard = null;
 
                 for (int i = 0; i < Count; i++)
                 {
@@ -939,11 +939,11 @@ namespace MercuryPaymentAddin
 
                     if (code.ToUpper() == "MPS-MC")
                     {
-                        creditCard = Descriptor;
+                        masterCard = Descriptor;
                     }
                     else if (code.ToUpper() == "MPS-VS")
                     {
-                        debitCard = Descriptor;
+                        visaCard = Descriptor;
                     }
 
                     if (isEntered && code.Contains("MPS"))
@@ -1011,21 +1011,21 @@ namespace MercuryPaymentAddin
                             sql2 += " ORDER BY ID";
 
 
-                            Recordset tt = (Recordset)Objs.Exec(session, "OpenRecordset", sql2, true);
+                            Recordset rsEntries = (Recordset)Objs.Exec(session, "OpenRecordset", sql2, true);
                             string sAccountHolder = "";
-                            while (!tt.EOF)
+                            while (!rsEntries.EOF)
                             {
-                                sAccountHolder = (string)tt.Fields[0].Value;
-                                int ID = (int)tt.Fields[1].Value;
+                                sAccountHolder = (string)rsEntries.Fields[0].Value;
+                                int ID = (int)rsEntries.Fields[1].Value;
                                 if (AccountIDs.Contains(ID))
                                 {
-                                    tt.MoveNext();
+                                    rsEntries.MoveNext();
                                     continue;
                                 }
                                 AccountIDs.Add(ID);
                                 break;
                             }
-                            tt.Close();
+                            rsEntries.Close();
 
                             string AuthCode = "";
                             string ReferenceNumber = "";
@@ -1156,16 +1156,16 @@ namespace MercuryPaymentAddin
                             // need to reassign the tender type, and the transaction changed so the tender object is deleted and no longer valid
                             if (code.ToUpper() == "MPS-MC" && resp.CardType.ToUpper() == "VISA")
                             {
-                                // code changed to debit, change the tender
-                                Item = Objs.Exec(tenders, "Add", debitCard);
-                                sTenderDesc = (string)Objs.Get(debitCard, "Description");
+                                // the card read is a Visa, change the tender
+                                Item = Objs.Exec(tenders, "Add", visaCard);
+                                sTenderDesc = (string)Objs.Get(visaCard, "Description");
                             }
                             else if (code.ToUpper() == "MPS-VS" && resp.CardType.ToUpper() == "M/C")
                             {
-                                // code changed to credit, change the tender
-                                Item = Objs.Exec(tenders, "Add", creditCard);
+                                // the card read is a MasterCard, change the tender
+                                Item = Objs.Exec(tenders, "Add", masterCard);
 
-                                sTenderDesc = (string)Objs.Get(creditCard, "Description");
+                                sTenderDesc = (string)Objs.Get(masterCard, "Description");
                             }
                             if (Item != null)
                             {
@@ -1306,12 +1306,12 @@ namespace MercuryPaymentAddin
 
             string printername = "";
             string sql = "SELECT Setting FROM MercuryPaymentBridge WHERE Field = 'PrinterName' AND RegisterID = " + RegisterID.ToString();
-            Recordset printer = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
-            if (!printer.EOF)
+            Recordset rsPrinter = (Recordset)Objs.Exec(session, "OpenRecordset", sql, true);
+            if (!rsPrinter.EOF)
             {
-                printername = (string)printer.Fields[0].Value;
+                printername = (string)rsPrinter.Fields[0].Value;
             }
-            printer.Close();
+            rsPrinter.Close();
 
             PrintDocument pd = new PrintDocument();
             // The margins are zeroed so that MarginBounds in pd_PrintPage covers the whole page.
@@ -1350,28 +1350,28 @@ namespace MercuryPaymentAddin
 
             // store info comes from the configuration object
 
-            object obj = Objs.Get(session, "Configuration");
+            object config = Objs.Get(session, "Configuration");
 
-            string StoreName = (string)Objs.Get(obj, "StoreName");
+            string StoreName = (string)Objs.Get(config, "StoreName");
 
-            string StoreAddress = CenterJustify((string)Objs.Get(obj, "StoreAddress1"));
-            string StoreAddr2 = CenterJustify((string)Objs.Get(obj, "StoreAddress2"));
+            string StoreAddress = CenterJustify((string)Objs.Get(config, "StoreAddress1"));
+            string StoreAddr2 = CenterJustify((string)Objs.Get(config, "StoreAddress2"));
             if (StoreAddr2 != null && StoreAddr2 != "")
             {
                 StoreAddress += "\n" + StoreAddr2;
             }
 
-            string StoreCity = (string)Objs.Get(obj, "StoreCity");
+            string StoreCity = (string)Objs.Get(config, "StoreCity");
 
-            string StoreState = (string)Objs.Get(obj, "StoreState");
+            string StoreState = (string)Objs.Get(config, "StoreState");
 
-            string StoreCountry = (string)Objs.Get(obj, "StoreCountry");
+            string StoreCountry = (string)Objs.Get(config, "StoreCountry");
 
-            string StoreZip = (string)Objs.Get(obj, "StoreZip");
+            string StoreZip = (string)Objs.Get(config, "StoreZip");
 
-            string StorePhone = (string)Objs.Get(obj, "StorePhone");
+            string StorePhone = (string)Objs.Get(config, "StorePhone");
 
-            string StoreFax = (string)Objs.Get(obj, "StoreFax");
+            string StoreFax = (string)Objs.Get(config, "StoreFax");
 
 
 
@@ -1403,10 +1403,10 @@ namespace MercuryPaymentAddin
 
             // The same body is printed twice, the customer copy first and the merchant copy
             // second, separated by a blank line.
-            string rec3 = CenterJustify("Copie Client / Customer Copy") + rec1;
-            string rec2 = CenterJustify("Copie Marchande / Merchant Copy") + rec1;
+            string customerCopy = CenterJustify("Copie Client / Customer Copy") + rec1;
+            string merchantCopy = CenterJustify("Copie Marchande / Merchant Copy") + rec1;
 
-            rec1 = rec3 + "\n\n" + rec2;
+            rec1 = customerCopy + "\n\n" + merchantCopy;
 
             sql = "INSERT INTO MPSFailedTransactions (RegisterID, TransactionTime, TenderDescription, ReceiptText, Amount) VALUES (";
             sql += RegisterID.ToString() + ", ";
@@ -1451,9 +1451,9 @@ namespace MercuryPaymentAddin
             // on the right.
             if (sLine.Length < iMaxWidth)
             {
-                int num = iMaxWidth - sLine.Length;
-                int Lspace = num / 2;
-                int Rspace = num - Lspace;
+                int iPadding = iMaxWidth - sLine.Length;
+                int Lspace = iPadding / 2;
+                int Rspace = iPadding - Lspace;
                 out1 = "".PadLeft(Lspace) + sLine + "".PadRight(Rspace);
             }
             else if (sLine.Length > iMaxWidth)

@@ -353,8 +353,8 @@ namespace QSRulesInterface
             if (settingsTableName == "")
                 return;
 
-            string SQLSetSetting = "DELETE FROM " + settingsTableName + " WHERE Field = '" + SqlEscape(sFieldName) + "' ";
-            QSSession.Exec(sess, "OpenRecordset", new object[2] { SQLSetSetting, true });
+            string SQLDeleteSetting = "DELETE FROM " + settingsTableName + " WHERE Field = '" + SqlEscape(sFieldName) + "' ";
+            QSSession.Exec(sess, "OpenRecordset", new object[2] { SQLDeleteSetting, true });
         }
 
         public void DeleteSetting(string sFieldName, string sSetting)
@@ -371,8 +371,8 @@ namespace QSRulesInterface
             if (settingsTableName == "")
                 return;
 
-            string SQLSetSetting = "DELETE FROM " + settingsTableName + " WHERE Field = '" + SqlEscape(sFieldName) + "' AND Setting = '" + SqlEscape(sSetting) + "' ";
-            QSSession.Exec(sess, "OpenRecordset", new object[2] { SQLSetSetting, true });
+            string SQLDeleteSetting = "DELETE FROM " + settingsTableName + " WHERE Field = '" + SqlEscape(sFieldName) + "' AND Setting = '" + SqlEscape(sSetting) + "' ";
+            QSSession.Exec(sess, "OpenRecordset", new object[2] { SQLDeleteSetting, true });
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace QSRulesInterface
         /// <param name="dQty">Value from 0-1 representing the percentage of the item that was sold</param>
         public QSTransactionEntry AddEntry(int iID, decimal dPrice, double dQty = 1d)
         {
-            object Return;
+            object newEntry;
             // On order-type transactions the quantity goes in the fourth "Add" argument (on
             // order), with the third (purchased) set to 0. Every other type swaps the two. Keep
             // this split in step with the Quantity setter on QSTransactionEntry.
@@ -63,17 +63,17 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.BackOrder:
                     // An iID of 0 with an empty lookup code gives the register nothing to find the
                     // item by. Use the string overload to add by lookup code.
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
                     break;
                 default:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
                     break;
             }
             
             // The price is passed to "Add" and then set again with "SetPrice", so the line ends up
             // at dPrice even if "Add" applied the item's own price.
-            QSSession.Exec(Return, "SetPrice", (object)(dPrice), (object)false, (object)true);
-            return new QSTransactionEntry(this, Return);
+            QSSession.Exec(newEntry, "SetPrice", (object)(dPrice), (object)false, (object)true);
+            return new QSTransactionEntry(this, newEntry);
         }
 
         /// <summary>
@@ -84,23 +84,23 @@ namespace QSRulesInterface
         /// <param name="dQty">Value from 0-1 representing the percentage of the item that was sold</param>
         public QSTransactionEntry AddEntry(string sILC, decimal dPrice, double dQty = 1d)
         {
-            object Return;
+            object newEntry;
             switch (thisTrans.TransactionType)
             {
                 case TransactionTypeEnum.WorkOrder:
                 case TransactionTypeEnum.Layaway:
                 case TransactionTypeEnum.Quote:
                 case TransactionTypeEnum.BackOrder:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
                     break;
                 default:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
                     break;
             }
 
             // Re-applies dPrice after adding, for the same reason as the ID overload.
-            QSSession.Exec(Return, "SetPrice", (object)(dPrice), (object)false, (object)true);
-            return new QSTransactionEntry(this, Return);
+            QSSession.Exec(newEntry, "SetPrice", (object)(dPrice), (object)false, (object)true);
+            return new QSTransactionEntry(this, newEntry);
         }
 
         //override methods for add with default prices
@@ -112,7 +112,7 @@ namespace QSRulesInterface
         /// <param name="dQty">Value from 0-1 representing the percentage of the item that was sold</param>
         public QSTransactionEntry AddEntry(int iID, double dQty = 1d)
         {
-            object Return;
+            object newEntry;
             switch (thisTrans.TransactionType)
             {
                 case TransactionTypeEnum.WorkOrder:
@@ -121,14 +121,14 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.BackOrder:
                     // A price argument of 0 with no later "SetPrice" call leaves pricing to the
                     // register's default for the item.
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
                     break;
                 default:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
                     break;
             }
 
-            return new QSTransactionEntry(this, Return);
+            return new QSTransactionEntry(this, newEntry);
         }
 
         /// <summary>
@@ -138,23 +138,23 @@ namespace QSRulesInterface
         /// <param name="dQty">Value from 0-1 representing the percentage of the item that was sold</param>
         public QSTransactionEntry AddEntry(string sILC, double dQty = 1d)
         {
-            object Return;
+            object newEntry;
             switch (thisTrans.TransactionType)
             {
                 case TransactionTypeEnum.WorkOrder:
                 case TransactionTypeEnum.Layaway:
                 case TransactionTypeEnum.Quote:
                 case TransactionTypeEnum.BackOrder:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
         
                     break;
                 default:
-                    Return = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
         
                     break;
             }
 
-            return new QSTransactionEntry(this, Return);
+            return new QSTransactionEntry(this, newEntry);
         }
 
     }

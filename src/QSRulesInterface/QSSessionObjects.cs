@@ -295,7 +295,7 @@ namespace QSRulesInterface
     public class QSTender
     {
         #region Private
-        private QSTenders thisTrans;
+        private QSTenders thisTenders;
         public QSSession thisQS;  
         #endregion
 	
@@ -307,14 +307,14 @@ namespace QSRulesInterface
         #region Constructors
         public QSTender(QSTenders qst, object tendObj)
 		{
-			thisTrans = qst;
+			thisTenders = qst;
 			thisQS = qst.thisQS;
             this.otender = tendObj;
 			tdesc = QSSession.Get(this.otender, "Descriptor", null);
 		}
 		public QSTender(QSTenders qst, int i)
 		{
-			thisTrans = qst;
+			thisTenders = qst;
 			thisQS = qst.thisQS;
 			// Fetches by 1-based index and rejects a tender with no descriptor, unlike the
 			// constructor above.
@@ -502,7 +502,7 @@ namespace QSRulesInterface
         private object ocashier;
         #endregion
 
-        #region Puclic
+        #region Public
         public QSSession thisQS;
         #endregion
 
