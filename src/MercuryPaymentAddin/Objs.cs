@@ -188,33 +188,23 @@ namespace MercuryPaymentAddin
 		/// </summary>
 		public static object Get(Object ob, string member, params object[] args)
 		{
-			object retval = null;
-
-			retval = ob.GetType().InvokeMember(member,
+			return ob.GetType().InvokeMember(member,
 				System.Reflection.BindingFlags.GetProperty, null, ob, args);
-
-			return retval;
 		}
 
 
 		public static object Set(Object ob, string member, params object[] args)
 		{
-			object retval = null;
-
-			retval = ob.GetType().InvokeMember(member,
+			return ob.GetType().InvokeMember(member,
 				System.Reflection.BindingFlags.SetProperty, null, ob, args);
-
-			return retval;
 		}
 
 
 		public static object Exec(Object ob, string member, params object[] args)
 		{
-			object retval = null;
 			//now use invoke member to call the object method
-			retval = ob.GetType().InvokeMember(member,
+			return ob.GetType().InvokeMember(member,
 				System.Reflection.BindingFlags.InvokeMethod, null, ob, args);
-			return retval;
 		}
 	}
 }

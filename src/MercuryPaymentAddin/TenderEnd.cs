@@ -80,12 +80,12 @@ namespace MercuryPaymentAddin
                     return true;
 
                 // determine if transaction is a sale, return or void
-                if (recallType == 3)
+                if (recallType == (int)QSRulesInterface.RecallTypeEnum.recallTransactionForVoid)
                 {
                     // process a void here
                     result = ProcessVoid();
                 }
-                else if (recallType == 1)
+                else if (recallType == (int)QSRulesInterface.RecallTypeEnum.RecallTransactionForReturn)
                 {
                     result = ProcessReturn();
                 }
@@ -230,7 +230,7 @@ namespace MercuryPaymentAddin
                             decimal dAmountIn = (decimal)Objs.Get(tender, "AmountIn");
                             decimal dAmountOut = (decimal)Objs.Get(tender, "AmountOut");
                             // The sale amount is the net of the tender: AmountIn minus AmountOut.
-                            decimal dAmount = (decimal)(dAmountIn - dAmountOut);
+                            decimal dAmount = dAmountIn - dAmountOut;
 
                             Response resp = null;
 
@@ -238,7 +238,7 @@ namespace MercuryPaymentAddin
                             while (true)
                             {
                                 // setup request variables
-                                Request req = (Request)Objs.CreateRequest(qs);
+                                Request req = Objs.CreateRequest(qs);
                                 if (req == null)
                                 {
                                     return false;
@@ -401,7 +401,7 @@ namespace MercuryPaymentAddin
                         do
                         {
                             // setup request variables
-                            Request req = (Request)Objs.CreateRequest(qs);
+                            Request req = Objs.CreateRequest(qs);
                             if (req == null)
                             {
                                 return false;
@@ -686,7 +686,7 @@ namespace MercuryPaymentAddin
                             // On a void the tender is reversed, so its amount is AmountOut minus
                             // AmountIn. A positive result voids a sale and a negative one voids a
                             // return.
-                            decimal dAmount = (decimal)(dAmountOut - dAmountIn);
+                            decimal dAmount = dAmountOut - dAmountIn;
 
 
                             Response resp = null;
@@ -742,7 +742,7 @@ namespace MercuryPaymentAddin
                             do
                             {
                                 // setup request variables
-                                Request req = (Request)Objs.CreateRequest(qs);
+                                Request req = Objs.CreateRequest(qs);
                                 if (req == null)
                                 {
                                     return false;
@@ -999,7 +999,7 @@ namespace MercuryPaymentAddin
                             decimal dAmountOut = (decimal)Objs.Get(tender, "AmountOut");
                             // For a return the refund is paid out, so the amount is AmountOut
                             // minus AmountIn.
-                            decimal dAmount = (decimal)(dAmountOut - dAmountIn);
+                            decimal dAmount = dAmountOut - dAmountIn;
 
                             Response resp = null;
 
@@ -1061,7 +1061,7 @@ namespace MercuryPaymentAddin
                             while (true)
                             {
                                 // setup request variables
-                                Request req = (Request)Objs.CreateRequest(qs);
+                                Request req = Objs.CreateRequest(qs);
                                 if (req == null)
                                 {
                                     return false;
@@ -1213,7 +1213,7 @@ namespace MercuryPaymentAddin
                         do
                         {
                             // setup request variables
-                            Request req = (Request)Objs.CreateRequest(qs);
+                            Request req = Objs.CreateRequest(qs);
                             if (req == null)
                             {
                                 return false;

@@ -381,16 +381,12 @@ namespace QSRulesInterface
         /// </summary>
         public static Object Get(Object ob, string member, params object[] args)
         {
-            Object retval = null;
-            retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.GetProperty, null, ob, args);
-            return retval;
+            return ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.GetProperty, null, ob, args);
         }
 
         public static Object Set(Object ob, string member, params object[] args)
         {
-            Object retval = null;
-            retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.SetProperty, null, ob, args);
-            return retval;
+            return ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.SetProperty, null, ob, args);
         }
 
         /// <summary>
@@ -398,9 +394,7 @@ namespace QSRulesInterface
         /// </summary>
         public static Object Exec(Object ob, string member, params object[] args)
         {
-            Object retval = null;
-            retval = ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.InvokeMethod, null, ob, args);
-            return retval;
+            return ob.GetType().InvokeMember(member, System.Reflection.BindingFlags.InvokeMethod, null, ob, args);
         }
     }
 }

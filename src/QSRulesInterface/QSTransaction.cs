@@ -54,12 +54,10 @@ namespace QSRulesInterface
         {
             get
             {
-                decimal d = new decimal(0);
                 // Unboxing needs the value to be exactly a decimal, otherwise
                 // InvalidCastException.
-                d = (decimal)QSSession.Get(transaction,
+                return (decimal)QSSession.Get(transaction,
                 "TotalPurchased", null);
-                return d;
             }
         }
 

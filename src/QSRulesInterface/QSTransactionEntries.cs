@@ -63,16 +63,16 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.BackOrder:
                     // An iID of 0 with an empty lookup code gives the register nothing to find the
                     // item by. Use the string overload to add by lookup code.
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", iID, "", 0, dQty, false, dPrice, "", "", false);
                     break;
                 default:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", iID, "", dQty, 0, false, dPrice, "", "", false);
                     break;
             }
             
             // The price is passed to "Add" and then set again with "SetPrice", so the line ends up
             // at dPrice even if "Add" applied the item's own price.
-            QSSession.Exec(newEntry, "SetPrice", (object)(dPrice), (object)false, (object)true);
+            QSSession.Exec(newEntry, "SetPrice", dPrice, false, true);
             return new QSTransactionEntry(this, newEntry);
         }
 
@@ -91,15 +91,15 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.Layaway:
                 case TransactionTypeEnum.Quote:
                 case TransactionTypeEnum.BackOrder:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", 0, sILC, 0, dQty, false, dPrice, "", "", false);
                     break;
                 default:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, (object)(dPrice), (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", 0, sILC, dQty, 0, false, dPrice, "", "", false);
                     break;
             }
 
             // Re-applies dPrice after adding, for the same reason as the ID overload.
-            QSSession.Exec(newEntry, "SetPrice", (object)(dPrice), (object)false, (object)true);
+            QSSession.Exec(newEntry, "SetPrice", dPrice, false, true);
             return new QSTransactionEntry(this, newEntry);
         }
 
@@ -121,10 +121,10 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.BackOrder:
                     // A price argument of 0 with no later "SetPrice" call leaves pricing to the
                     // register's default for the item.
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", iID, "", 0, dQty, false, 0, "", "", false);
                     break;
                 default:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)iID, (object)"", (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", iID, "", dQty, 0, false, 0, "", "", false);
                     break;
             }
 
@@ -145,11 +145,11 @@ namespace QSRulesInterface
                 case TransactionTypeEnum.Layaway:
                 case TransactionTypeEnum.Quote:
                 case TransactionTypeEnum.BackOrder:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)0, (object)dQty, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", 0, sILC, 0, dQty, false, 0, "", "", false);
         
                     break;
                 default:
-                    newEntry = QSSession.Exec(transactionEntries, "Add", (object)0, (object)(sILC), (object)dQty, (object)0, (object)false, 0, (object)"", (object)"", (object)false);
+                    newEntry = QSSession.Exec(transactionEntries, "Add", 0, sILC, dQty, 0, false, 0, "", "", false);
         
                     break;
             }

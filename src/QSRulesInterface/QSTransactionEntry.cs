@@ -28,7 +28,7 @@ namespace QSRulesInterface
         {
             thisTEs = qstes;
             thisQS = qstes.thisQS;
-            transactionEntry = QSSession.Get(qstes.transactionEntries, "Element",(object)i);
+            transactionEntry = QSSession.Get(qstes.transactionEntries, "Element",i);
         }
 
 	    /// <summary>
@@ -135,7 +135,7 @@ namespace QSRulesInterface
         public void SetTaxChangeReasonCode(string sReasonCode)
         {
             QSTaxChangeReasonCode qtReasonCode = new QSTaxChangeReasonCode(thisQS, sReasonCode);
-            QSSession.Set(transactionEntry, "TaxChangeReasonCode", (object)qtReasonCode.oTCRC);
+            QSSession.Set(transactionEntry, "TaxChangeReasonCode", qtReasonCode.oTCRC);
         }
 
 
@@ -147,7 +147,7 @@ namespace QSRulesInterface
             // Reads the tax status from the entry's item, while the setter writes it on the entry
             // itself. A value set here may therefore not be what a later get returns.
             get { return Item.Taxes; }
-            set { QSSession.Exec(transactionEntry, "SetItemTax", (object)(value.ItemTax)); }
+            set { QSSession.Exec(transactionEntry, "SetItemTax", value.ItemTax); }
         }
         
         /// <summary>
