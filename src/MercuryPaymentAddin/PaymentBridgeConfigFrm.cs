@@ -538,18 +538,18 @@ namespace MercuryPaymentAddin
                     fcolhdrNode.AppendChild(sizeNode.Clone());
                     firstTable.AppendChild(fcolhdrNode);
                     // An empty ROW acts as a blank spacer line. Clones of it pad the tables.
-                    XmlNode tableNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
+                    XmlNode blankRowNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = "";
-                    tableNode.AppendChild(textNode1);
-                    firstTable.AppendChild(tableNode);
+                    blankRowNode.AppendChild(textNode1);
+                    firstTable.AppendChild(blankRowNode);
                     XmlNode rowNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = " \"Copie Client / Customer Copy\" ";
                     rowNode.AppendChild(textNode1);
                     firstTable.AppendChild(rowNode);
-                    firstTable.AppendChild(tableNode.Clone());
-                    firstTable.AppendChild(tableNode.Clone());
+                    firstTable.AppendChild(blankRowNode.Clone());
+                    firstTable.AppendChild(blankRowNode.Clone());
                     thenNode.AppendChild(firstTable);
                     XmlNode secondTable = xdoc.CreateNode(XmlNodeType.Element, "TABLE", xdoc.NamespaceURI);
                     secondTable.AppendChild(firstFont.Clone());
@@ -651,7 +651,7 @@ namespace MercuryPaymentAddin
                     scolhdrNode.AppendChild(salignNode);
                     scolhdrNode.AppendChild(sizeNode.Clone());
                     thirdTable.AppendChild(scolhdrNode);
-                    thirdTable.AppendChild(tableNode.Clone());
+                    thirdTable.AppendChild(blankRowNode.Clone());
                     rowNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     // The slip body prints the text of sessvar1. The merchant copy reuses clones
@@ -659,8 +659,8 @@ namespace MercuryPaymentAddin
                     textNode1.Value = " " + sessvar1 + " ";
                     rowNode.AppendChild(textNode1);
                     thirdTable.AppendChild(rowNode);
-                    thirdTable.AppendChild(tableNode.Clone());
-                    thirdTable.AppendChild(tableNode.Clone());
+                    thirdTable.AppendChild(blankRowNode.Clone());
+                    thirdTable.AppendChild(blankRowNode.Clone());
                     thenNode.AppendChild(thirdTable);
                     XmlNode fourthTable = xdoc.CreateNode(XmlNodeType.Element, "TABLE", xdoc.NamespaceURI);
                     XmlNode secondFont = xdoc.CreateNode(XmlNodeType.Element, "FONT", xdoc.NamespaceURI);
@@ -699,14 +699,14 @@ namespace MercuryPaymentAddin
                     if3Table.AppendChild(firstFont.Clone());
                     if3Table.AppendChild(firstBorder.Clone());
                     if3Table.AppendChild(fcolhdrNode.Clone());
-                    if3Table.AppendChild(tableNode.Clone());
+                    if3Table.AppendChild(blankRowNode.Clone());
                     rowNode = xdoc.CreateNode(XmlNodeType.Element, "ROW", xdoc.NamespaceURI);
                     textNode1 = xdoc.CreateNode(XmlNodeType.Text, "#text", xdoc.NamespaceURI);
                     textNode1.Value = " \"Copie Marchand / Merchant Copy\" ";
                     rowNode.AppendChild(textNode1);
                     if3Table.AppendChild(rowNode);
-                    if3Table.AppendChild(tableNode.Clone());
-                    if3Table.AppendChild(tableNode.Clone());
+                    if3Table.AppendChild(blankRowNode.Clone());
+                    if3Table.AppendChild(blankRowNode.Clone());
                     if3Then.AppendChild(if3Table);
                     // Clones of the store header, slip body and Epson table, so the merchant copy
                     // matches the customer copy below its own heading.
